@@ -16,17 +16,17 @@ public class RegisterhelperTests
     {
         try
         {
-            Assert.Equal("", Run.Mono("Registerhelper.exe", "-i", "tests.dll"));
+            Assert.Equal("", Run.Mono("Registerhelper.exe", "-i", "tests.exe"));
             Assert.Equal(Clsid.Substring(6), Registry.ClassesRoot.OpenSubKey(@"ComSample\CLSID").GetValue(null));
             Assert.Equal("ComSample", Registry.ClassesRoot.OpenSubKey(Clsid + @"\ProgId").GetValue(null));
             RegistryKey server = Registry.ClassesRoot.OpenSubKey(Clsid + @"\InprocServer32");
             Assert.Equal("mscoree.dll", server.GetValue(null));
             Assert.Equal("ComSample", server.GetValue("Class"));
             Assert.Equal(typeof(ComSample).Assembly.FullName, server.GetValue("Assembly"));
-            Assert.EndsWith("/tests.dll", (string)server.GetValue("CodeBase"));
+            Assert.EndsWith("/tests.exe", (string)server.GetValue("CodeBase"));
             Assert.Null(Registry.ClassesRoot.OpenSubKey("RegisterhelperTests"));
 
-            Assert.Equal("", Run.Mono("Registerhelper.exe", "-u", "tests.dll"));
+            Assert.Equal("", Run.Mono("Registerhelper.exe", "-u", "tests.exe"));
             Assert.Null(Registry.ClassesRoot.OpenSubKey("ComSample"));
             Assert.Null(Registry.ClassesRoot.OpenSubKey(Clsid));
         }
@@ -57,9 +57,9 @@ public class RegisterhelperTests
     [Fact]
     public void WrongUsePrintsWhatIsWrong()
     {
-        Assert.Contains("without a strong name", Run.Mono("Registerhelper.exe", "-gi", "tests.dll"));
+        Assert.Contains("without a strong name", Run.Mono("Registerhelper.exe", "-gi", "tests.exe"));
         Assert.Equal("Bruk: -flags <path>\n", Run.Mono("Registerhelper.exe", "-i"));
-        Assert.Contains("Gyldige flagg er: -i, -u, -gi og -gu", Run.Mono("Registerhelper.exe", "-x", "tests.dll"));
-        Assert.Contains("Gyldige flagg er: -i, -u, -gi og -gu", Run.Mono("Registerhelper.exe", "-gx", "tests.dll"));
+        Assert.Contains("Gyldige flagg er: -i, -u, -gi og -gu", Run.Mono("Registerhelper.exe", "-x", "tests.exe"));
+        Assert.Contains("Gyldige flagg er: -i, -u, -gi og -gu", Run.Mono("Registerhelper.exe", "-gx", "tests.exe"));
     }
 }

@@ -663,6 +663,12 @@ namespace User_Interface
                 }
    
                 browser.OpenQueryUrl(reg.User, reg.Pass, reg.URL, reg.RemotePort, textBox1.Text);
+
+                // The history is stored in the form Form1_Load reads back at the next start.
+                using (Stream saveFileStream = File.Create("searchlog.sdf"))
+                {
+                    new BinaryFormatter().Serialize(saveFileStream, autocomplist);
+                }
             }
             catch (Exception ee)
             {
