@@ -27,7 +27,7 @@ namespace System.EnterpriseServices.Internal
             Assembly assembly = Assembly.LoadFrom(AssemblyPath);
             foreach (Type type in ComClasses(assembly))
             {
-                string clsid = type.GUID.ToString("B").ToUpper();
+                string clsid = Clsid(type);
                 string progId = Marshal.GenerateProgIdForType(type);
                 using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(progId + @"\CLSID"))
                 {
@@ -52,7 +52,7 @@ namespace System.EnterpriseServices.Internal
             foreach (Type type in ComClasses(Assembly.LoadFrom(AssemblyPath)))
             {
                 Registry.ClassesRoot.DeleteSubKeyTree(Marshal.GenerateProgIdForType(type), false);
-                Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\" + type.GUID.ToString("B").ToUpper(), false);
+                Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\" + Clsid(type), false);
             }
         }
 
@@ -69,6 +69,12 @@ namespace System.EnterpriseServices.Internal
                     yield return type;
                 }
             }
+        }
+
+        // The class id as regasm writes it: {GUID} in upper case.
+        private static string Clsid(Type type)
+        {
+            return type.GUID.ToString("B").ToUpper();
         }
 
         private static void Gacutil(string arguments)
