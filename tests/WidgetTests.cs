@@ -24,6 +24,7 @@ public class WidgetTests : IDisposable
     public void Dispose()
     {
         Registry.CurrentUser.DeleteSubKeyTree(@"Software\melnefen\Client Tools", false);
+        Registry.CurrentUser.DeleteSubKeyTree(@"Software\melnefen\Toolbar", false);
         File.Delete("searchlog.sdf");
         File.Delete("sdclienttools.log");
     }
@@ -39,6 +40,8 @@ public class WidgetTests : IDisposable
             reg.ShowWidget = false;
             reg.URL = server.Url;
             reg.Pass = "feil";
+            // The taskbar toolbar's key is there, but holds no show value.
+            Registry.CurrentUser.CreateSubKey(@"Software\melnefen\Toolbar").Close();
             WithWidget(widget =>
             {
                 Assert.Equal(new System.Drawing.Point(30, 40), widget.Location);

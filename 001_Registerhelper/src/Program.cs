@@ -55,8 +55,9 @@ namespace Registerhelper
 			catch(Exception x)
 			{
 				// Any failure, including Publish errors, is printed in full instead of ending the
-				// process with an exception.
+				// process with an exception, and the process ends with exit code 1.
 				System.Console.WriteLine(x.ToString());
+				Environment.ExitCode = 1;
 			}
 		}
 	}

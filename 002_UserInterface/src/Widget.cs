@@ -268,9 +268,10 @@ namespace User_Interface
 				Object k = key.GetValue("show");
 				// ActivateAddressBand was already called above, so a show value of 0 makes it run
 				// twice.
-				if (((int)k) == 0) {
+				if (k is int && ((int)k) == 0) {
                     ActivateAddressBand();
 				}
+				key.Close();
 			}
         }
 
