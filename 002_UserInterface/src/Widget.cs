@@ -64,7 +64,7 @@ namespace User_Interface
         {
             /// <summary>
             /// Matches on the type's full name alone and ignores assemblyName; anything besides
-            /// ArrayList, string or object[] throws, which makes the search-log load in Form1_Load
+            /// ArrayList, string or object[] throws, which makes the search-log load in Widget_Load
             /// fall back to an empty list.
             /// </summary>
             public override Type BindToType(string assemblyName, string typeName)
@@ -226,7 +226,7 @@ namespace User_Interface
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
             this.Text = "SDdesktop2";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.Widget_Load);
             this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.Widget_MouseUp);
             this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Widget_MouseDown);
             this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.Widget_MouseMove);
@@ -311,7 +311,7 @@ namespace User_Interface
 			}
 		}
 		
-        private void Form1_Load(object sender, EventArgs e)
+        private void Widget_Load(object sender, EventArgs e)
         {
             // **** Set locked state ****
 
@@ -665,7 +665,7 @@ namespace User_Interface
    
                 browser.OpenQueryUrl(reg.User, reg.Pass, reg.URL, reg.RemotePort, textBox1.Text);
 
-                // The history is stored in the form Form1_Load reads back at the next start.
+                // The history is stored in the form Widget_Load reads back at the next start.
                 using (Stream saveFileStream = File.Create("searchlog.sdf"))
                 {
                     new BinaryFormatter().Serialize(saveFileStream, autocomplist);
